@@ -11,6 +11,8 @@ public static class Program
 {
     public static void Main()
     {
+        // The player has already won the first level, so the second is open.
+        PlayerPrefs.SetInt("UnlockedLevels", 1);
         Scenes.Load("MainMenu");
         var menu = Scenes.Find<MainMenu>();
         Console.WriteLine("== MainMenu reached");
@@ -28,7 +30,6 @@ public static class Program
             progress.Add(filler.fillAmount);
         }
         Console.WriteLine("== Loading bar seen at " + string.Join(", ", progress));
-        Engine.Run(1);
 
         var selection = Scenes.Find<LevelSelection>();
         Console.WriteLine("== LevelSelection reached; open level buttons: " + string.Join(", ", selection.levelBtns.Where(b => b.GetComponent<Button>().interactable).Select(b => b.name)));
@@ -41,7 +42,40 @@ public static class Program
         Pages(selection, "after Right");
         selection.SelectLevel(1);
         Console.WriteLine("== Level index 1 chosen: currentLevel is " + LevelSelection.currentLevel);
-        Engine.Run(5);
+        Engine.Run(6);
+
+        var touch = Scenes.Find<TouchAndSpawn>();
+        var ui = Scenes.Find<UIManager>();
+        Console.WriteLine("== GamePlay reached at level " + ui.levelNumber.text + ": cash " + touch.levelCashText.text + ", " + LevelManager.totalAntiSoldiers + " enemies");
+        touch.SelectSoldier(0);
+        for (int i = 0; i < 5; i++)
+        {
+            Engine.Click(Scenes.Tile(i).x, Scenes.Tile(i).z);
+            Engine.Run(1);
+            Console.WriteLine("== Tile " + (i + 1) + " clicked: cash " + touch.levelCashText.text + ", troops placed " + TouchAndSpawn.totalSoldiers);
+        }
+        touch.StartMoving();
+        Battle(ui);
+        Console.WriteLine("== UnlockedLevels is " + PlayerPrefs.GetInt("UnlockedLevels"));
+    }
+
+    // Runs frames until a dialog shows, printing each death.
+    public static void Battle(UIManager ui)
+    {
+        int dead = 0, deadEnemies = 0;
+        for (int frame = 0; frame < 60 * 300 && !ui.WinDialouge.activeSelf && !ui.LoseDialouge.activeSelf; frame++)
+        {
+            Engine.Run(1);
+            for (; dead < Move.deadSoldiers; dead++)
+            {
+                Console.WriteLine("== A player troop died (" + (dead + 1) + " of " + TouchAndSpawn.totalSoldiers + ")");
+            }
+            for (; deadEnemies < Move.deadAntiSoldiers; deadEnemies++)
+            {
+                Console.WriteLine("== An enemy died (" + (deadEnemies + 1) + " of " + LevelManager.totalAntiSoldiers + ")");
+            }
+        }
+        Console.WriteLine("== " + (ui.WinDialouge.activeSelf ? "Win" : ui.LoseDialouge.activeSelf ? "Lose" : "No") + " dialog shows");
     }
 
     static void Pages(LevelSelection selection, string when)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -11,13 +12,14 @@ public static class Scenes
     {
         Engine.Register("MainMenu", MainMenu);
         Engine.Register("LevelSelection", LevelSelection);
+        Engine.Register("GamePlay", GamePlay);
     }
 
-    // Loads the scene and runs the frames that wake and start it.
+    // Loads the scene and runs the frame that wakes and starts it.
     public static void Load(string scene)
     {
         SceneManager.LoadScene(scene);
-        Engine.Run(2);
+        Engine.Run(1);
     }
 
     public static T Find<T>() where T : Object
@@ -25,10 +27,17 @@ public static class Scenes
         return Object.FindObjectsOfType<T>()[0];
     }
 
-    static GameObject Make(string name, Transform parent = null, bool active = true)
+    // The level tiles: 4 across, 2 deep, 2 units apart, the first at the origin.
+    public static Vector3 Tile(int index)
+    {
+        return new Vector3(2 * (index % 4), 0, 2 * (index / 4));
+    }
+
+    static GameObject Make(string name, Transform parent = null, bool active = true, Vector3 position = default)
     {
         var made = new GameObject(name);
         made.transform.SetParent(parent);
+        made.transform.position = position;
         made.SetActive(active);
         return made;
     }
@@ -66,5 +75,102 @@ public static class Scenes
         }
         script.rightBtn = Make("Right", null, false);
         script.leftBtn = Make("Left");
+    }
+
+    static GameObject MakeBullet(Transform holder, string opponentTag)
+    {
+        var bullet = Make("Bullet", holder);
+        var script = bullet.AddComponent<Bullet>();
+        script.force = 20;
+        script.opponentTag = opponentTag;
+        bullet.AddComponent<Rigidbody>();
+        bullet.AddComponent<SphereCollider>().radius = 0.1f;
+        return bullet;
+    }
+
+    static GameObject MakeTroop(Transform holder, string name, string tag, string opponentTag, GameObject bullet)
+    {
+        var troop = Make(name, holder);
+        troop.tag = tag;
+        var move = troop.AddComponent<Move>();
+        move.opponentTag = opponentTag;
+        move.isPlayer = tag == "Player";
+        move.fireRate = 0.5f;
+        move.detectionRange = 10;
+        move.bullet = bullet;
+        move.spawner = Make("Spawner", troop.transform, true, Vector3.forward).transform;
+        troop.AddComponent<Health>();
+        troop.AddComponent<Animator>();
+        troop.AddComponent<NavMeshAgent>();
+        troop.AddComponent<AudioSource>();
+        troop.AddComponent<SphereCollider>();
+        return troop;
+    }
+
+    static void GamePlay()
+    {
+        // Prefabs sit under an inactive holder, so that only their clones run.
+        Transform prefabs = Make("Prefabs", null, false).transform;
+        GameObject playerBullet = MakeBullet(prefabs, "Enemy");
+        GameObject rifleman = MakeTroop(prefabs, "Rifleman", "Player", "Enemy", playerBullet);
+        GameObject gunner = MakeTroop(prefabs, "Gunner", "Player", "Enemy", playerBullet);
+        GameObject enemy = MakeTroop(prefabs, "Enemy", "Enemy", "Player", MakeBullet(prefabs, "Player"));
+
+        var camera = Make("Main Camera", null, true, new Vector3(-20, 30, 10));
+        camera.tag = "MainCamera";
+        camera.transform.rotation = Quaternion.Euler(0, 90, 0);
+        camera.AddComponent<Camera>();
+        var cameraMove = camera.AddComponent<CameraMove>();
+        cameraMove.enabled = false;
+        cameraMove.maxDistance = 20;
+
+        var levelManager = Make("Level Manager").AddComponent<LevelManager>();
+        levelManager.guns = Make("Guns");
+        for (int i = 0; i < 14; i++)
+        {
+            Make("Gun " + (i + 1), levelManager.guns.transform).AddComponent<Button>().interactable = false;
+        }
+
+        var spawn = Make("Touch And Spawn");
+        var sounds = spawn.AddComponent<PlacementSounds>();
+        sounds.source = spawn.AddComponent<AudioSource>();
+        sounds.voiceClips = new[] { new AudioClip(), new AudioClip() };
+        var touch = spawn.AddComponent<TouchAndSpawn>();
+        touch.soldiers = new[] { rifleman, gunner };
+        touch.soldierCost = new[] { 1000, 2500 };
+        touch.highlighterButton = new[] { Make("Highlight", levelManager.guns.transform.GetChild(0), false), Make("Highlight", levelManager.guns.transform.GetChild(1), false) };
+        touch.counterSoldiers = new[] { enemy, enemy, enemy };
+        touch.counterLevelPos = new Transform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            // Level i has 3000 + 1000 i cash and 2, 2 or 3 enemies, in a line 20 units ahead of the tiles.
+            levelManager.totalLevels.Add(new LevelManager.Levels { Name = "Level " + (i + 1), levelObjects = Make("Level " + (i + 1) + " Objects", null, false), counterSoldiers = 2 + i / 2, cashForLevel = 3000 + 1000 * i });
+            touch.counterLevelPos[i] = Make("Enemy Line " + (i + 1), null, true, new Vector3(0, 0, 20)).transform;
+            touch.counterLevelPos[i].rotation = Quaternion.Euler(0, 180, 0);
+        }
+        for (int i = 0; i < 8; i++)
+        {
+            Make("Title", null, true, Tile(i)).AddComponent<SphereCollider>().radius = 0.9f;
+        }
+        touch.camScript = cameraMove;
+        touch.camUI = Make("Camera Controls", null, false);
+        touch.pauseBtn = Make("Pause Button", null, false);
+        touch.startBtn = Make("Start Button", null, false);
+        touch.levelCashText = Make("Cash").AddComponent<Text>();
+
+        var ui = Make("UI Manager");
+        ui.AddComponent<AudioSource>();
+        var manager = ui.AddComponent<UIManager>();
+        manager.PauseDialouge = Make("Pause Dialog", null, false);
+        manager.LoadingDialouge = Make("Loading Dialog", null, false);
+        manager.WinDialouge = Make("Win Dialog", null, false);
+        manager.LoseDialouge = Make("Lose Dialog", null, false);
+        manager.Next = Make("Next", manager.WinDialouge.transform);
+        manager.objectiveScreen = Make("Objective Screen", null, false);
+        manager.levelNumber = Make("Level Number").AddComponent<Text>();
+        manager.winAud = new AudioClip();
+        manager.loseAud = new AudioClip();
+        manager.clickSound = new AudioClip();
+        manager.stopAudios = new[] { Make("Music").AddComponent<AudioSource>(), sounds.source };
     }
 }

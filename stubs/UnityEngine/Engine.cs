@@ -61,11 +61,7 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = length * Time.timeScale;
             time += Time.deltaTime;
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started).ToList())
-            {
-                behaviour.started = true;
-                Send(behaviour, "Start");
-            }
+            StartNew();
             Send("FixedUpdate");
             Physics.Step();
             Send("Update");
@@ -116,6 +112,21 @@ namespace UnityEngine
                 Switch(done.scene);
                 done.progress = 1;
                 done.isDone = true;
+            }
+            StartNew();
+        }
+
+        // Start runs once, before the script's first Update, for scripts made this frame too.
+        static void StartNew()
+        {
+            List<MonoBehaviour> fresh;
+            while ((fresh = Behaviours().Where(b => !b.started).ToList()).Count > 0)
+            {
+                foreach (MonoBehaviour behaviour in fresh)
+                {
+                    behaviour.started = true;
+                    Send(behaviour, "Start");
+                }
             }
         }
 
