@@ -52,9 +52,8 @@ public class GameManager : MonoBehaviour
 
     public void SetLevelData()
     {
-        levelNo = PlayerPrefs.GetInt("CurrentLevel");
-        // Level N is the Nth child of Levels, so CurrentLevel (0 when never saved) must be below
-        // the child count.
+        levelNo = LevelSelection.currentLevel;
+        // Level N is the Nth child of Levels, so currentLevel must be below the child count.
         activeLevel = Levels.transform.GetChild(levelNo).gameObject;
         activeLevel.SetActive(true);
         levelStats = activeLevel.GetComponent<LevelStats>();

@@ -132,7 +132,7 @@ public class TouchAndSpawn : MonoBehaviour
     {
         // The index is raised before the reload so that Start reads the new level's position.
         LevelSelection.currentLevel++;
-        SceneManager.LoadScene("Test");
+        SceneManager.LoadScene("GamePlay");
     }
 
 }
