@@ -46,7 +46,11 @@ public static class Program
 
         var touch = Scenes.Find<TouchAndSpawn>();
         var ui = Scenes.Find<UIManager>();
+        var game = Scenes.Find<GameManager>();
         Console.WriteLine("== GamePlay reached at level " + ui.levelNumber.text + ": cash " + touch.levelCashText.text + ", " + LevelManager.totalAntiSoldiers + " enemies");
+        Briefing(game);
+        game.DeactiveMissionDialog();
+        Console.WriteLine("== Briefing closed: the timer runs from " + game.timerRef.timeLeft + " s");
         touch.SelectSoldier(0);
         for (int i = 0; i < 5; i++)
         {
@@ -55,8 +59,55 @@ public static class Program
             Console.WriteLine("== Tile " + (i + 1) + " clicked: cash " + touch.levelCashText.text + ", troops placed " + TouchAndSpawn.totalSoldiers);
         }
         touch.StartMoving();
+
+        ui.Pause();
+        Engine.Run(30);
+        Console.WriteLine("== Paused: dialog shows " + ui.PauseDialouge.activeSelf + ", music muted " + ui.stopAudios[0].mute + ", timer at " + game.timerRef.timeLeft);
+        ui.Resume();
+        Engine.Run(30);
+        Console.WriteLine("== Resumed: dialog shows " + ui.PauseDialouge.activeSelf + ", music muted " + ui.stopAudios[0].mute + ", timer at " + game.timerRef.timeLeft);
+
+        touch.camScript.MoveRight(true);
+        Engine.Run(240);
+        touch.camScript.MoveRight(false);
+        Console.WriteLine("== Camera panned right until it stopped at z " + touch.camScript.transform.position.z);
+
+        var fire = Scenes.Find<FireHandler>();
+        fire.DoFire();
+        Bullet shot = UnityEngine.Object.FindObjectsOfType<Bullet>().Last();
+        Engine.Run(30);
+        Console.WriteLine("== One manual shot from " + fire.spawner.position + " is at " + shot.transform.position);
+
+        var walker = Scenes.Find<WalkToTarget>();
+        walker.StartMovement();
+        Engine.Run(120);
+        Console.WriteLine("== The walker walked to " + walker.transform.position + ", its target is at " + walker.target.position);
+
         Battle(ui);
         Console.WriteLine("== UnlockedLevels is " + PlayerPrefs.GetInt("UnlockedLevels"));
+        ui.NextLevel();
+        Engine.Run(4);
+        Console.WriteLine("== Next: level " + Scenes.Find<UIManager>().levelNumber.text);
+        Briefing(Scenes.Find<GameManager>());
+    }
+
+    // Runs frames through the intro scenes and the typed briefing.
+    static void Briefing(GameManager game)
+    {
+        foreach (GameObject scene in game.levelStats.animScene)
+        {
+            int frames = 0;
+            for (; scene.activeSelf; frames++)
+            {
+                Engine.Run(1);
+            }
+            Console.WriteLine("== Intro scene " + scene.name + " showed for " + frames + " frames");
+        }
+        while (game.missionText.text != game.levelStats.missionText)
+        {
+            Engine.Run(1);
+        }
+        Console.WriteLine("== Briefing typed with " + game.missionText.GetComponent<AudioSource>().played + " key sounds: " + game.missionText.text);
     }
 
     // Runs frames until a dialog shows, printing each death.

@@ -172,5 +172,41 @@ public static class Scenes
         manager.loseAud = new AudioClip();
         manager.clickSound = new AudioClip();
         manager.stopAudios = new[] { Make("Music").AddComponent<AudioSource>(), sounds.source };
+
+        var cameraSpots = new Transform[3];
+        var game = Make("Game Manager");
+        var levels = Make("Levels");
+        for (int i = 0; i < 3; i++)
+        {
+            cameraSpots[i] = Make("Camera Spot " + (i + 1), null, true, new Vector3(-20, 30, 10 + i)).transform;
+            var level = Make("Level " + (i + 1), levels.transform, false);
+            // Child 0 of a level holds its intro scenes; only the second level has any.
+            Transform intro = Make("Intro", level.transform, false).transform;
+            var stats = level.AddComponent<LevelStats>();
+            stats.objectives = new[] { Make("Objective", level.transform, false) };
+            stats.animScene = i == 1 ? new[] { Make("Landing", intro, false), Make("March", intro, false) } : new GameObject[0];
+            stats.scenesTime = new[] { 1f, 0.5f };
+            stats.missionText = "Level " + (i + 1) + ": hold the line.";
+            stats.time = 120 + 30 * i;
+        }
+        camera.AddComponent<LevelPos>().PosObject = cameraSpots;
+        var timer = game.AddComponent<Timer>();
+        timer.timeSlider = Make("Time Slider").AddComponent<Slider>();
+        game.AddComponent<AudioSource>();
+        var gameManager = game.AddComponent<GameManager>();
+        gameManager.Levels = levels;
+        gameManager.pauseButton = touch.pauseBtn;
+        gameManager.missionInstructionBox = Make("Mission Box", null, false);
+        gameManager.missionText = Make("Mission Text", gameManager.missionInstructionBox.transform).AddComponent<Text>();
+        gameManager.missionText.gameObject.AddComponent<AudioSource>();
+        gameManager.HealthSlider = Make("Health Slider").AddComponent<Slider>();
+        gameManager.playerHealth = 100;
+
+        var fire = Make("Fire Handler").AddComponent<FireHandler>();
+        fire.bullet = playerBullet;
+        fire.spawner = Make("Fire Spawner", null, true, new Vector3(-10, 0, -10)).transform;
+        fire.spawner.rotation = Quaternion.Euler(0, 90, 0);
+        Make("Walker", null, true, new Vector3(10, 0, -10)).AddComponent<NavMeshAgent>().gameObject.AddComponent<WalkToTarget>();
+        Make("Walk Target", null, true, new Vector3(10, 0, -4)).tag = "target";
     }
 }

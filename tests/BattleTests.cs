@@ -6,7 +6,7 @@ using Xunit;
 
 public class BattleTests
 {
-    static TouchAndSpawn Open(int level, int unlockedLevels)
+    internal static TouchAndSpawn Open(int level, int unlockedLevels)
     {
         PlayerPrefs.SetInt("UnlockedLevels", unlockedLevels);
         LevelSelection.currentLevel = level;
@@ -14,7 +14,7 @@ public class BattleTests
         return Scenes.Find<TouchAndSpawn>();
     }
 
-    static void Place(TouchAndSpawn touch, int soldier, int clicks)
+    internal static void Place(TouchAndSpawn touch, int soldier, int clicks)
     {
         touch.SelectSoldier(soldier);
         for (int i = 0; i < clicks; i++)
