@@ -54,8 +54,7 @@ public static class Program
         touch.SelectSoldier(0);
         for (int i = 0; i < 5; i++)
         {
-            Engine.Click(Scenes.Tile(i).x, Scenes.Tile(i).z);
-            Engine.Run(1);
+            Scenes.ClickTile(i);
             Console.WriteLine("== Tile " + (i + 1) + " clicked: cash " + touch.levelCashText.text + ", troops placed " + TouchAndSpawn.totalSoldiers);
         }
         touch.StartMoving();

@@ -33,6 +33,13 @@ public static class Scenes
         return new Vector3(2 * (index % 4), 0, 2 * (index / 4));
     }
 
+    // Clicks the tile as a player would, and runs the frame that handles the click.
+    public static void ClickTile(int index)
+    {
+        Engine.Click(Tile(index).x, Tile(index).z);
+        Engine.Run(1);
+    }
+
     static GameObject Make(string name, Transform parent = null, bool active = true, Vector3 position = default)
     {
         var made = new GameObject(name);

@@ -19,8 +19,7 @@ public class BattleTests
         touch.SelectSoldier(soldier);
         for (int i = 0; i < clicks; i++)
         {
-            Engine.Click(Scenes.Tile(i).x, Scenes.Tile(i).z);
-            Engine.Run(1);
+            Scenes.ClickTile(i);
         }
     }
 
