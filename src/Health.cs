@@ -14,7 +14,7 @@ public class Health : MonoBehaviour
     Animator anim;
     int number;
     NavMeshAgent agent;
-    Move moveScirpt;
+    Move moveScript;
 
     // Use this for initialization
     void Start()
@@ -22,7 +22,7 @@ public class Health : MonoBehaviour
         anim = GetComponent<Animator>();
         totalHealth = health;
         agent = GetComponent<NavMeshAgent>();
-        moveScirpt = GetComponent<Move>();
+        moveScript = GetComponent<Move>();
     }
 
     // Update is called once per frame
@@ -38,7 +38,7 @@ public class Health : MonoBehaviour
         if(health <= 0 && !isDead)
         {
             isDead = true;
-            moveScirpt.Dead();
+            moveScript.Dead();
             // The upper bound 3 is excluded, so this picks Death1 or Death2.
             number = Random.Range(1, 3);
             anim.SetTrigger("Death" + number.ToString());
