@@ -41,7 +41,7 @@ public class Health : MonoBehaviour
             moveScript.Dead();
             // The upper bound 3 is excluded, so this picks Death1 or Death2.
             number = Random.Range(1, 3);
-            anim.SetTrigger("Death" + number.ToString());
+            anim.SetTrigger("Death" + number);
             agent.isStopped = true;
             agent.speed = 0;
             Destroy(gameObject, 1.5f);
