@@ -36,7 +36,7 @@ public class MainMenu : MonoBehaviour
             {
                 // Raw progress goes to the fill, so the bar reads 0.9 while the scene waits to
                 // activate.
-                LoadingFiller.GetComponent<Image>().fillAmount = asyncLevelLoad.progress;
+                LoadingFiller.fillAmount = asyncLevelLoad.progress;
             }
         }
         catch (System.NullReferenceException)
