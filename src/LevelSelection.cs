@@ -34,7 +34,7 @@ public class LevelSelection : MonoBehaviour
         {
             levelBtns[i].GetComponent<Button>().interactable = true;
         }
-        GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "Level Selection");
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Level Selection");
         // Keeps the screen awake while the player picks a level and it loads.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
