@@ -38,7 +38,7 @@ public class LevelManager : MonoBehaviour
     {
         // Needs at least 14 children under guns, ordered by unlock, since the first N get enabled.
         allGuns = new GameObject[14];
-        for(int i=0;i<14;i++)
+        for(int i=0;i<allGuns.Length;i++)
         {
             allGuns[i] = guns.transform.GetChild(i).gameObject;
         }
